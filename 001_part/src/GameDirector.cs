@@ -356,9 +356,7 @@ public class GameDirector : MonoBehaviour {
 			PlayerPrefs.SetFloat(prefName, bestLap);
 		}
 		Debug.Log("Best lap is "+bestLap);
-		// GetFloat returns 0 when the key is missing, so a first best lap is never saved under
-		// this key.
-		if(bestLap<PlayerPrefs.GetFloat("BestLap:"+MainMenu.DataBaseTrackID))
+		if(bestLap<PlayerPrefs.GetFloat("BestLap:"+MainMenu.DataBaseTrackID,float.PositiveInfinity))
 		{
 			PlayerPrefs.SetFloat("BestLap:"+MainMenu.DataBaseTrackID,bestLap);
 			print("NEW BEST LAP!");

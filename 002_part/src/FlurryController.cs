@@ -23,7 +23,7 @@ public class FlurryController : MonoBehaviour
 
     public void OnApplicationPause(bool pause)
     {
-        if (pause)
+        if (!pause)
         {
             flurry.onStartSession("YOUR_FLURRY_API_KEY");
         }

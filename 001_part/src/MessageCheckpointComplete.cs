@@ -1,0 +1,10 @@
+public class MessageCheckpointComplete : Message {
+
+	public RaceCheckpoint checkpoint;
+
+	public MessageCheckpointComplete(RaceCheckpoint checkpoint)
+	{
+		this.checkpoint = checkpoint;
+		Send();
+	}
+}

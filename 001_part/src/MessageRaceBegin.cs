@@ -1,0 +1,4 @@
+public class MessageRaceBegin : Message {
+
+	public MessageRaceBegin() { Send(); }
+}

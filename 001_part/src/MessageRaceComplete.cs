@@ -1,0 +1,4 @@
+public class MessageRaceComplete : Message {
+
+	public MessageRaceComplete() { Send(); }
+}

@@ -1,0 +1,4 @@
+public class MessageStopAllSounds : Message {
+
+	public MessageStopAllSounds() { Send(); }
+}

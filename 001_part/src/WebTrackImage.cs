@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class WebTrackImage : MonoBehaviour {
+
+	public string facebookID;
+	public string trackName;
+}

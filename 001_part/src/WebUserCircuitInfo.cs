@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WebUserCircuitInfo : MonoBehaviour {
+
+	public string facebookID;
+}

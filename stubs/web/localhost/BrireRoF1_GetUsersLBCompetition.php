@@ -1,0 +1,1 @@
+sam.driver:Sam:90.5
