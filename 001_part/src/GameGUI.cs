@@ -35,7 +35,7 @@ public class GameGUI : MonoBehaviour {
 	{
 		this.text = text;
 		this.text1 = text1;
-		print("GUI: " + text1 + " " + text);
+		print("GUI: " + (text1 + " " + text).Trim());
 	}
 
 	public void CheckPoint(int points)
