@@ -69,8 +69,7 @@ Call(web.Competition_NoCode());
 
 void Call(System.Collections.IEnumerator routine)
 {
-	web.StartCoroutine(routine);
-	Scenes.Run(1);
+	Scenes.Call(web, routine);
 }
 
 GameDirector Race()

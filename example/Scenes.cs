@@ -11,6 +11,13 @@ public static class Scenes
 		for (int i = 0; i < seconds * 10; i++) Engine.Frame();
 	}
 
+	// A call as the menu makes it: started as a coroutine, with a second for the answers.
+	public static void Call(MonoBehaviour script, System.Collections.IEnumerator routine)
+	{
+		script.StartCoroutine(routine);
+		Run(1);
+	}
+
 	// The menu scene: WebCalls with its lists and their item prefabs, and the button sound.
 	public static WebCalls Menu()
 	{

@@ -17,8 +17,7 @@ public class WebCallsTests : SceneTest
 
 	void Call(IEnumerator routine)
 	{
-		web.StartCoroutine(routine);
-		Scenes.Run(1);
+		Scenes.Call(web, routine);
 	}
 
 	string[] Items(UIScrollList list) { return Scenes.Texts(list).TrimEnd('\n').Split('\n'); }
