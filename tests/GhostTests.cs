@@ -39,7 +39,7 @@ public class GhostTests : SceneTest
 	}
 
 	[Fact]
-	public void HandPlacedTrackUsesItsMarkersAndSavesTheLevelsBestLap()
+	public void HandPlacedTrackUsesItsMarkersAndKeepsTheLevelsBestLapUntilBeaten()
 	{
 		GameDirector director = LoadRace("Single Race", handPlaced: true);
 		Scenes.Run(0.1f);
@@ -51,5 +51,10 @@ public class GhostTests : SceneTest
 		Scenes.Drive(director);
 		Assert.Equal(2, director.currentLap);
 		Assert.Equal(director.lapTimes.Min(), PlayerPrefs.GetFloat(Scenes.Level + "Best"));
+		PlayerPrefs.SetFloat(Scenes.Level + "Best", 1);
+		director = LoadRace("Single Race", handPlaced: true);
+		Scenes.Run(3.5f);
+		Scenes.Drive(director);
+		Assert.Equal(1, PlayerPrefs.GetFloat(Scenes.Level + "Best"));
 	}
 }

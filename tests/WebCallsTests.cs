@@ -144,11 +144,11 @@ public class WebCallsTests : SceneTest
 
 		GameDirector.use = Engine.Prefab(new GameObject("Director")).AddComponent<GameDirector>();
 		foreach (IEnumerator call in new[] { web.BonusCode("WIN1"), web.BonusCode("USED1"), web.BonusCode("NONE"),
-			web.CompetitionCode("NONE"), web.CompetitionCode("USED1"), web.CompetitionCode("COMP1"), web.Competition_NoCode() })
+			web.CompetitionCode("NONE"), web.CompetitionCode("USED1"), web.CompetitionCode("COMP3"), web.CompetitionCode("COMP1"), web.Competition_NoCode() })
 			Call(call);
 		string[] sent = Log.Split('\n').Where(line => line.EndsWith(" has no receiver!")).Select(line => line.Split(' ')[1]).ToArray();
 		Assert.Equal(new[] { "CompetitionDownloaded", "SetUpLeaderboards", "SetUpLeaderboards", "WinningCode", "CodePreviouslyWon", "CodeTryAgain",
-			"CodeError1", "CodeError2", "CodeSuccess", "Success_NoCode" }, sent);
+			"CodeError1", "CodeError2", "CodeSuccess", "CodeSuccess", "Success_NoCode" }, sent);
 		Assert.Equal(new[] { "true", "GB", "store", "0" }, new[] { MainMenu.Competition_CodeValid, MainMenu.Competition_CodeCountry, MainMenu.Competition_CodeOrigin, MainMenu.Competition_CodeUsed });
 	}
 

@@ -353,7 +353,8 @@ public class GameDirector : MonoBehaviour {
 		}
 		else {
 			string prefName = Application.loadedLevelName + "Best";
-			PlayerPrefs.SetFloat(prefName, bestLap);
+			if(bestLap < PlayerPrefs.GetFloat(prefName, float.PositiveInfinity))
+				PlayerPrefs.SetFloat(prefName, bestLap);
 		}
 		Debug.Log("Best lap is "+bestLap);
 		if(bestLap<PlayerPrefs.GetFloat("BestLap:"+MainMenu.DataBaseTrackID,float.PositiveInfinity))

@@ -888,7 +888,7 @@ public class WebCalls : MonoBehaviour
 				MainMenu.Competition_CodeValid = values[0];
 				MainMenu.Competition_CodeCountry = values[1];
 				MainMenu.Competition_CodeOrigin = values[2];
-				MainMenu.Competition_CodeUsed = values[3];
+				MainMenu.Competition_CodeUsed = values.Length > 3 ? values[3] : null;
 			}
 		}
 		if (!codeValid)
