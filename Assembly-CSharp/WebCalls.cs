@@ -60,8 +60,8 @@ public class WebCalls : MonoBehaviour
 		{
 			yield break;
 		}
-		string info = default(string);
-		WWW info_get = default(WWW);
+		string info;
+		WWW info_get;
 		ScoreDownloadComplete = false;
 		ScoreScrollList.ClearList(true);
 		string url;
@@ -90,7 +90,7 @@ public class WebCalls : MonoBehaviour
 				yield break;
 			}
 			print("USER LEADERBOARD: " + info_get.text);
-			info = string.Empty + info_get.text;
+			info = info_get.text;
 			info = info.Trim();
 			ScoreScrollList.CreateItem(ScoreSeperatorItem);
 			listItem = ScoreScrollList.GetItem(0).transform;
@@ -102,11 +102,11 @@ public class WebCalls : MonoBehaviour
 				listItem = ScoreScrollList.GetItem(ScoreScrollList.Count - 1).transform;
 				if (part[0] != string.Empty)
 				{
-					((SpriteText)listItem.transform.Find("Button_Score/control_text").GetComponent(typeof(SpriteText))).Text = string.Empty + part[0];
+					((SpriteText)listItem.transform.Find("Button_Score/control_text").GetComponent(typeof(SpriteText))).Text = part[0];
 				}
 				else
 				{
-					((SpriteText)listItem.transform.Find("Button_Score/control_text").GetComponent(typeof(SpriteText))).Text = string.Empty + part[1];
+					((SpriteText)listItem.transform.Find("Button_Score/control_text").GetComponent(typeof(SpriteText))).Text = part[1];
 				}
 				((SpriteText)listItem.transform.Find("Button_Score/control_score").GetComponent(typeof(SpriteText))).Text = Helpers.FormatTimePrecise(UnityBuiltins.parseFloat(part[2]));
 			}
@@ -146,7 +146,7 @@ public class WebCalls : MonoBehaviour
 					yield break;
 				}
 				print("FRIEND LEADERBOARD: " + info_get.text);
-				info = string.Empty + info_get.text;
+				info = info_get.text;
 				info = info.Trim();
 				if (info != string.Empty)
 				{
@@ -155,11 +155,11 @@ public class WebCalls : MonoBehaviour
 					listItem = ScoreScrollList.GetItem(ScoreScrollList.Count - 1).transform;
 					if (part[0] != string.Empty)
 					{
-						((SpriteText)listItem.transform.Find("Button_Score/control_text").GetComponent(typeof(SpriteText))).Text = string.Empty + part[0];
+						((SpriteText)listItem.transform.Find("Button_Score/control_text").GetComponent(typeof(SpriteText))).Text = part[0];
 					}
 					else
 					{
-						((SpriteText)listItem.transform.Find("Button_Score/control_text").GetComponent(typeof(SpriteText))).Text = string.Empty + part[1];
+						((SpriteText)listItem.transform.Find("Button_Score/control_text").GetComponent(typeof(SpriteText))).Text = part[1];
 					}
 					((SpriteText)listItem.transform.Find("Button_Score/control_score").GetComponent(typeof(SpriteText))).Text = Helpers.FormatTimePrecise(UnityBuiltins.parseFloat(part[2]));
 				}
@@ -175,11 +175,11 @@ public class WebCalls : MonoBehaviour
 			string locale = null;
 			if (PlayerPrefs.HasKey("User_country"))
 			{
-				locale = string.Empty + PlayerPrefs.GetString("User_locale");
+				locale = PlayerPrefs.GetString("User_locale");
 			}
 			else
 			{
-				locale = string.Empty + PlayerPrefs.GetString("Device_locale");
+				locale = PlayerPrefs.GetString("Device_locale");
 			}
 			if (TrackID == "0")
 			{
@@ -199,7 +199,7 @@ public class WebCalls : MonoBehaviour
 				yield break;
 			}
 			print("COUNTRY LEADERBOARD: " + info_get.text);
-			info = string.Empty + info_get.text;
+			info = info_get.text;
 			info = info.Trim();
 			ScoreScrollList.CreateItem(ScoreSeperatorItem);
 			listItem = ScoreScrollList.GetItem(ScoreScrollList.Count - 1).transform;
@@ -227,8 +227,7 @@ public class WebCalls : MonoBehaviour
 			}
 			else
 			{
-				j = 0;
-				for (; j < 10; j++)
+				for (j = 0; j < 10; j++)
 				{
 					ScoreScrollList.CreateItem(ScoreListItem);
 					listItem = ScoreScrollList.GetItem(ScoreScrollList.Count - 1).transform;
@@ -253,7 +252,7 @@ public class WebCalls : MonoBehaviour
 			yield break;
 		}
 		print("GLOBAL LEADERBOARD: " + info_get.text);
-		info = string.Empty + info_get.text;
+		info = info_get.text;
 		info = info.Trim();
 		ScoreScrollList.CreateItem(ScoreSeperatorItem);
 		listItem = ScoreScrollList.GetItem(ScoreScrollList.Count - 1).transform;
@@ -281,8 +280,7 @@ public class WebCalls : MonoBehaviour
 		}
 		else
 		{
-			j = 0;
-			for (; j < 10; j++)
+			for (j = 0; j < 10; j++)
 			{
 				ScoreScrollList.CreateItem(ScoreListItem);
 				listItem = ScoreScrollList.GetItem(ScoreScrollList.Count - 1).transform;
@@ -324,8 +322,7 @@ public class WebCalls : MonoBehaviour
 	{
 		print("GET FACEBOOK INFO");
 		string url = "https://graph.facebook.com/me?fields=id,username,first_name,locale,email&access_token=" + MainMenu.FacebookToken;
-		WWW info_get = null;
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
@@ -398,9 +395,8 @@ public class WebCalls : MonoBehaviour
 	public virtual IEnumerator GetFriends()
 	{
 		print("GET FACEBOOK FRIENDS");
-		WWW info_get = null;
 		string url = "https://api.facebook.com/method/friends.getAppUsers?access_token=" + MainMenu.FacebookToken + "&format=json";
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
@@ -408,7 +404,7 @@ public class WebCalls : MonoBehaviour
 			yield break;
 		}
 		print("FACEBOOK FRIENDS: " + info_get.text);
-		string info = string.Empty + info_get.text;
+		string info = info_get.text;
 		if (info.Contains("error_code") || info.Contains("message") || info.Length < 6)
 		{
 			yield break;
@@ -417,9 +413,11 @@ public class WebCalls : MonoBehaviour
 		info = info.Replace("]", string.Empty);
 		Friends.Clear();
 		string[] lines = info.Split(',');
-		for (int i = 0; i < lines.Length; Friends.Push(lines[i]), StartCoroutine_Auto(CreateFriendCircuit(lines[i])), i++)
+		for (int i = 0; i < lines.Length; i++)
 		{
 			print(lines[i]);
+			Friends.Push(lines[i]);
+			StartCoroutine_Auto(CreateFriendCircuit(lines[i]));
 		}
 	}
 
@@ -427,8 +425,7 @@ public class WebCalls : MonoBehaviour
 	{
 		Debug.Log("GET FRIEND INFO");
 		string url = "https://graph.facebook.com/" + friend_id + "?fields=username,first_name&access_token=" + MainMenu.FacebookToken;
-		WWW info_get = null;
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
@@ -438,7 +435,7 @@ public class WebCalls : MonoBehaviour
 		{
 			print("FRIEND INFO: " + info_get.text);
 		}
-		string info = string.Empty + info_get.text;
+		string info = info_get.text;
 		print(info);
 	}
 
@@ -447,8 +444,7 @@ public class WebCalls : MonoBehaviour
 		UserTrackScrollList.ClearList(true);
 		string url = MainMenu.DatabaseURL + "BrireRoF1_GetFriendTrackInfo.php?facebookid=" + FacebookID;
 		print(url);
-		WWW info_get = null;
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
@@ -456,7 +452,7 @@ public class WebCalls : MonoBehaviour
 			yield break;
 		}
 		print("USER TRACK NAMES: " + info_get.text);
-		string info = string.Empty + info_get.text;
+		string info = info_get.text;
 		info = info.Trim();
 		if (info == string.Empty)
 		{
@@ -483,7 +479,7 @@ public class WebCalls : MonoBehaviour
 				((SpriteText)listItem.transform.Find("Button/Dynamic_Player").GetComponent(typeof(SpriteText))).Text = values[4];
 				if (values[7] != "0")
 				{
-					((SpriteText)listItem.transform.Find("Button/Dynamic_Rating").GetComponent(typeof(SpriteText))).Text = string.Empty + string.Format("{0:0.0}", UnityBuiltins.parseFloat(values[6]) / (float)UnityBuiltins.parseInt(values[7]));
+					((SpriteText)listItem.transform.Find("Button/Dynamic_Rating").GetComponent(typeof(SpriteText))).Text = string.Format("{0:0.0}", UnityBuiltins.parseFloat(values[6]) / UnityBuiltins.parseInt(values[7]));
 				}
 				else
 				{
@@ -491,7 +487,7 @@ public class WebCalls : MonoBehaviour
 				}
 				if (values[5] != "0")
 				{
-					((SpriteText)listItem.transform.Find("Button/Dynamic_Time").GetComponent(typeof(SpriteText))).Text = string.Empty + Helpers.FormatTimePrecise(UnityBuiltins.parseFloat(values[5]));
+					((SpriteText)listItem.transform.Find("Button/Dynamic_Time").GetComponent(typeof(SpriteText))).Text = Helpers.FormatTimePrecise(UnityBuiltins.parseFloat(values[5]));
 				}
 				else
 				{
@@ -528,8 +524,7 @@ public class WebCalls : MonoBehaviour
 		}
 		string url = MainMenu.DatabaseURL + "BrireRoF1_GetFriendTrackInfo.php?facebookid=" + FacebookID;
 		print(url);
-		WWW info_get = null;
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
@@ -537,7 +532,7 @@ public class WebCalls : MonoBehaviour
 			yield break;
 		}
 		print("USER TRACK NAMES: " + info_get.text);
-		string info = string.Empty + info_get.text;
+		string info = info_get.text;
 		info = info.Trim();
 		if (info == string.Empty)
 		{
@@ -571,8 +566,7 @@ public class WebCalls : MonoBehaviour
 		CircuitScrollList.CreateItem(CircuitListItem, friend_id);
 		IUIListObject listItem = CircuitScrollList.GetItem(CircuitScrollList.Count - 1);
 		string url = "https://graph.facebook.com/" + friend_id + "?fields=username,first_name&access_token=" + MainMenu.FacebookToken;
-		WWW info_get = null;
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
@@ -580,11 +574,11 @@ public class WebCalls : MonoBehaviour
 			((UIBtnChangePanel)listItem.transform.Find("Button").GetComponent(typeof(UIBtnChangePanel))).Text = friend_id;
 			yield break;
 		}
-		string friendInfo = string.Empty + info_get.text;
+		string friendInfo = info_get.text;
 		print(friendInfo);
 		string friendName = null;
 		string[] values = friendInfo.Split(',');
-		int length = default(int);
+		int length;
 		print(values[0]);
 		print(values[1]);
 		if (friendInfo.Contains("username"))
@@ -609,11 +603,11 @@ public class WebCalls : MonoBehaviour
 		}
 		if (friendName.Length > 5)
 		{
-			((UIButton)listItem.transform.Find("Button").GetComponent(typeof(UIButton))).Text = string.Empty + friendName + "'s\n" + Language.Get("CIRCUIT");
+			((UIButton)listItem.transform.Find("Button").GetComponent(typeof(UIButton))).Text = friendName + "'s\n" + Language.Get("CIRCUIT");
 		}
 		else
 		{
-			((UIButton)listItem.transform.Find("Button").GetComponent(typeof(UIButton))).Text = string.Empty + friendName + "'s " + Language.Get("CIRCUIT");
+			((UIButton)listItem.transform.Find("Button").GetComponent(typeof(UIButton))).Text = friendName + "'s " + Language.Get("CIRCUIT");
 		}
 		((WebUserCircuitInfo)listItem.transform.Find("Button").GetComponent(typeof(WebUserCircuitInfo))).facebookID = friend_id;
 		((UIButton)listItem.transform.Find("Button").GetComponent(typeof(UIButton))).soundOnClick = (AudioSource)GameObject.Find("Audio_Button").GetComponent(typeof(AudioSource));
@@ -644,7 +638,7 @@ public class WebCalls : MonoBehaviour
 			yield break;
 		}
 		print("DOWNLOAD TRACK SUCCESS!");
-		string info = string.Empty + TrackDownload.text;
+		string info = TrackDownload.text;
 		PlayerPrefs.SetString("InTrackData", info);
 		PlayerPrefs.SetString("InMode", "mode_preview");
 		PlayerPrefs.SetString("InTrackName", trackName);
@@ -668,11 +662,11 @@ public class WebCalls : MonoBehaviour
 		string locale = null;
 		if (PlayerPrefs.HasKey("User_country"))
 		{
-			locale = string.Empty + PlayerPrefs.GetString("User_locale");
+			locale = PlayerPrefs.GetString("User_locale");
 		}
 		else
 		{
-			locale = string.Empty + PlayerPrefs.GetString("Device_locale");
+			locale = PlayerPrefs.GetString("Device_locale");
 		}
 		string url = MainMenu.DatabaseURL + "BrireRoF1_GetCompetitionUpdate.php?location=" + locale;
 		if (MainMenu.DebugBuild)
@@ -681,8 +675,7 @@ public class WebCalls : MonoBehaviour
 		}
 		print("---COMPETITION URL---");
 		print(url);
-		WWW info_get = null;
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
@@ -691,7 +684,7 @@ public class WebCalls : MonoBehaviour
 		else
 		{
 			print("COMPETITION SUCCESS!");
-			string info = string.Empty + info_get.text;
+			string info = info_get.text;
 			if (info == string.Empty)
 			{
 				MainMenu.CompetitionActive = false;
@@ -787,8 +780,7 @@ public class WebCalls : MonoBehaviour
 	{
 		string url = MainMenu.DatabaseURL + "BrireRoF1_CodeCheck.php?code=" + code;
 		print(url);
-		WWW info_get = null;
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
@@ -797,7 +789,7 @@ public class WebCalls : MonoBehaviour
 		else
 		{
 			print("CODE TEST: " + info_get.text);
-			string info = string.Empty + info_get.text;
+			string info = info_get.text;
 			string[] values = info.Split(':');
 			print(values.Length);
 			if (values.Length < 3)
@@ -825,16 +817,15 @@ public class WebCalls : MonoBehaviour
 		string locale = null;
 		if (PlayerPrefs.HasKey("User_country"))
 		{
-			locale = string.Empty + PlayerPrefs.GetString("User_locale");
+			locale = PlayerPrefs.GetString("User_locale");
 		}
 		else
 		{
-			locale = string.Empty + PlayerPrefs.GetString("Device_locale");
+			locale = PlayerPrefs.GetString("Device_locale");
 		}
-		WWW info_get = null;
 		string url = MainMenu.DatabaseURL + "BrireRoF1_PostLBCompetition.php?" + "facebookid=" + PlayerPrefs.GetString("fb_id") + "&facebookusername=" + PlayerPrefs.GetString("fb_username") + "&facebookfirstname=" + PlayerPrefs.GetString("fb_first_name") + "&facebookemail=" + PlayerPrefs.GetString("fb_email") + "&facebookcountry=" + locale + "&bestlapms=" + PlayerPrefs.GetFloat("BestLap:" + MainMenu.DataBaseTrackID) + "&totaltimems=" + GameDirector.use.raceTime + "&competitionid=" + MainMenu.CompetitionID + "&mode=" + MainMenu.DataBaseMode + "&codeorigin=" + MainMenu.Competition_CodeOrigin + "&codecountry=" + MainMenu.Competition_CodeCountry;
 		print(url);
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
@@ -855,8 +846,7 @@ public class WebCalls : MonoBehaviour
 		bool codeValid = false;
 		string url = MainMenu.DatabaseURL + "BrireRoF1_CodeCheckCompetition.php?code=" + code;
 		print(url);
-		WWW info_get = null;
-		info_get = new WWW(url);
+		WWW info_get = new WWW(url);
 		yield return info_get;
 		if (!string.IsNullOrEmpty(info_get.error))
 		{
@@ -865,7 +855,7 @@ public class WebCalls : MonoBehaviour
 		else
 		{
 			print("CODE TEST: " + info_get.text);
-			string info = string.Empty + info_get.text;
+			string info = info_get.text;
 			string[] values = info.Split(':');
 			print(values.Length);
 			if (values.Length < 3)
@@ -898,11 +888,11 @@ public class WebCalls : MonoBehaviour
 		string locale = null;
 		if (PlayerPrefs.HasKey("User_country"))
 		{
-			locale = string.Empty + PlayerPrefs.GetString("User_locale");
+			locale = PlayerPrefs.GetString("User_locale");
 		}
 		else
 		{
-			locale = string.Empty + PlayerPrefs.GetString("Device_locale");
+			locale = PlayerPrefs.GetString("Device_locale");
 		}
 		url = MainMenu.DatabaseURL + "BrireRoF1_PostLBCompetition.php?" + "facebookid=" + PlayerPrefs.GetString("fb_id") + "&facebookusername=" + PlayerPrefs.GetString("fb_username") + "&facebookfirstname=" + PlayerPrefs.GetString("fb_first_name") + "&facebookemail=" + PlayerPrefs.GetString("fb_email") + "&facebookcountry=" + locale + "&bestlapms=" + PlayerPrefs.GetFloat("BestLap:" + MainMenu.DataBaseTrackID) + "&totaltimems=" + GameDirector.use.raceTime + "&competitionid=" + MainMenu.CompetitionID + "&mode=" + MainMenu.DataBaseMode + "&codeorigin=" + MainMenu.Competition_CodeOrigin + "&codecountry=" + MainMenu.Competition_CodeCountry;
 		print(url);
