@@ -394,10 +394,10 @@ public class GameDirector : MonoBehaviour {
 	
 	public virtual void WriteFile(string fileData)
 	{
-	    System.IO.StreamWriter sr = System.IO.File.CreateText (Application.loadedLevelName+"1"+ ".txt"); // HARDCODED
-        sr.WriteLine(fileData);
+	    System.IO.StreamWriter writer = System.IO.File.CreateText (Application.loadedLevelName+"1"+ ".txt"); // HARDCODED
+        writer.WriteLine(fileData);
 		print("WRITE FILE");
-		sr.Close();
+		writer.Close();
 	}
 	
 	//// checkpoint managment

@@ -311,8 +311,8 @@ public class WebCalls : MonoBehaviour
 
 	public virtual void CircuitCheck()
 	{
-		int num = 1 + Friends.length;
-		for (int a = CircuitScrollList.Count; a > num; a--)
+		int itemsToKeep = 1 + Friends.length;
+		for (int a = CircuitScrollList.Count; a > itemsToKeep; a--)
 		{
 			CircuitScrollList.RemoveItem(a, true);
 		}
@@ -364,9 +364,9 @@ public class WebCalls : MonoBehaviour
 			i = email.IndexOf("u0040");
 			if (i != -1)
 			{
-				int num = email.Length;
-				email = email.Substring(0, i - 1) + "_at_" + email.Substring(i + 5, num - (i + 5));
-				print(num);
+				int emailLength = email.Length;
+				email = email.Substring(0, i - 1) + "_at_" + email.Substring(i + 5, emailLength - (i + 5));
+				print(emailLength);
 				print(i);
 				print(email);
 				PlayerPrefs.SetString("fb_email", email);
@@ -583,17 +583,17 @@ public class WebCalls : MonoBehaviour
 		print(values[1]);
 		if (friendInfo.Contains("username"))
 		{
-			string[] values2 = values[0].Split(':');
-			length = values2[1].Length;
-			values2[1] = values2[1].Substring(1, length - 2);
-			friendName = values2[1];
+			string[] keyValue = values[0].Split(':');
+			length = keyValue[1].Length;
+			keyValue[1] = keyValue[1].Substring(1, length - 2);
+			friendName = keyValue[1];
 		}
 		else
 		{
-			string[] values2 = values[0].Split(':');
-			length = values2[1].Length;
-			values2[1] = values2[1].Substring(1, length - 2);
-			friendName = values2[1];
+			string[] keyValue = values[0].Split(':');
+			length = keyValue[1].Length;
+			keyValue[1] = keyValue[1].Substring(1, length - 2);
+			friendName = keyValue[1];
 		}
 		print(friendName);
 		print(friendName.Length);
