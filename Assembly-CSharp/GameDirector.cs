@@ -273,7 +273,7 @@ public class GameDirector : MonoBehaviour {
 		cameraFollow.rbCar = playerCar.GetComponent(typeof(Rigidbody)) as Rigidbody;
 		
 		// destroy the tours AFTER the setup that destroys them
-		Destroy(FindObjectOfType(typeof(CameraTrackPath)) as CameraTrackPath);
+		Destroy(FindObjectOfType(typeof(CameraTrackPath)));
 	}
 	
 	public void EnableControl()
@@ -419,7 +419,7 @@ public class GameDirector : MonoBehaviour {
 			{
 				lapTimes[currentLap - 1] = lapTime;
 				MessageLapComplete message = new MessageLapComplete(currentLap, lapTime);
-				ShowText(string.Empty + Helpers.FormatTimePrecise(lapTime), Language.Get("LAP COMPLETE"));
+				ShowText(Helpers.FormatTimePrecise(lapTime), Language.Get("LAP COMPLETE"));
 				lapTime = 0;
 				currentLap++;
 			}
@@ -493,7 +493,7 @@ public class GameDirector : MonoBehaviour {
 			position.y=0;
 			
 			// next one away
-			TrackPoint next=path.GetPoint(point.index-1);;
+			TrackPoint next=path.GetPoint(point.index-1);
 			Vector3 nextCP = next.center;
 			nextCP.y = 0;
 			

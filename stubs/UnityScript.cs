@@ -26,9 +26,3 @@ namespace UnityScript.Lang
 		public static float parseFloat(string value) { return float.Parse(value, CultureInfo.InvariantCulture); }
 	}
 }
-
-// Stand-in for the Boo runtime's namespace, which WebCalls.cs imports and does not use.
-namespace Boo.Lang.Runtime
-{
-	internal static class RuntimeServices { }
-}
