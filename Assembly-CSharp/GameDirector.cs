@@ -302,7 +302,7 @@ public class GameDirector : MonoBehaviour {
 		}
 	}
 	
-	public void ShowText(string text, string text1) { gui.ShowText(text,text1); }
+	public void ShowText(string text, string title) { gui.ShowText(text,title); }
 	
     public virtual IEnumerator Unpause() {
         gui.StartCoroutine(gui.HidePause());

@@ -5,7 +5,7 @@ using UnityEngine;
 public class GameGUI : MonoBehaviour {
 
 	[HideInInspector]	public string text = string.Empty;
-	[HideInInspector]	public string text1 = string.Empty;
+	[HideInInspector]	public string title = string.Empty;
 	[HideInInspector]	public int points;
 	[HideInInspector]	public int countdown;
 	[HideInInspector]	public bool pauseShown;
@@ -31,11 +31,11 @@ public class GameGUI : MonoBehaviour {
 		if(GameDirector.use.playerCar) GameDirector.use.EnableControl();
 	}
 
-	public void ShowText(string text, string text1)
+	public void ShowText(string text, string title)
 	{
 		this.text = text;
-		this.text1 = text1;
-		print("GUI: " + (text1 + " " + text).Trim());
+		this.title = title;
+		print("GUI: " + (title + " " + text).Trim());
 	}
 
 	public void CheckPoint(int points)
