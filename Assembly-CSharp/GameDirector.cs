@@ -411,14 +411,14 @@ public class GameDirector : MonoBehaviour {
 		if(currentCheckpoint >= checkpoints.Length) {
 			// last checkpoint (finish line) reached
 			lapTimes[currentLap - 1] = lapTime;
-			MessageRaceComplete message = new MessageRaceComplete();
+			new MessageRaceComplete();
 			isRacing = false;
 		}
 		else {
 			if(msg.checkpoint.isLap)
 			{
 				lapTimes[currentLap - 1] = lapTime;
-				MessageLapComplete message = new MessageLapComplete(currentLap, lapTime);
+				new MessageLapComplete(currentLap, lapTime);
 				ShowText(Helpers.FormatTimePrecise(lapTime), Language.Get("LAP COMPLETE"));
 				lapTime = 0;
 				currentLap++;

@@ -539,9 +539,9 @@ public class WebCalls : MonoBehaviour
 		}
 		string[] lines = info.Split('\n');
 		LeaderScrollList.CreateItem(LeaderSeperatorItem);
-		Transform listItem2 = LeaderScrollList.GetItem(LeaderScrollList.Count - 1).transform;
+		Transform separatorItem = LeaderScrollList.GetItem(LeaderScrollList.Count - 1).transform;
 		string[] values = lines[0].Split(':');
-		((SpriteText)listItem2.transform.Find("Seperator/control_text").GetComponent(typeof(SpriteText))).Text = values[3] + " Tracks";
+		((SpriteText)separatorItem.transform.Find("Seperator/control_text").GetComponent(typeof(SpriteText))).Text = values[3] + " Tracks";
 		for (int i = 0; i < lines.Length; i++)
 		{
 			UserTrackScrollList.CreateItem(UserTrackListItem, lines[i]);
